@@ -1,0 +1,43 @@
+using Welvatro.Data;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Welvatro.Forms
+{
+    /// <summary>
+    /// Interaction logic for ControlProjectRowDetail.xaml
+    /// </summary>
+    public partial class ControlProjectRowDetail : UserControl
+    {
+        ProjectConnection _data;
+
+        public ControlProjectRowDetail()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// The cast throws for a non-ProjectConnection context. Until a context is set, the field
+        /// stays null.
+        /// </summary>
+        private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            _data = ((ProjectConnection)this.DataContext);
+        }
+
+        /// <summary>
+        /// Any edit from a child control flags this row as changed, then raises a change with a
+        /// null name so every bound property refreshes.
+        /// </summary>
+        private void welvatroControl_DataChanged(object sender, EventArgs e)
+        {
+            _data.IsDirty = true;
+            ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged(null);
+        }
+
+        private void tbxName_GotFocus(object sender, RoutedEventArgs e)
+        {
+            ((TextBox)sender).SelectAll();
+        }
+    }
+}
