@@ -149,12 +149,11 @@ namespace Welvatro.Forms
             bool calcsCanceled = false;
             bool threadLimit = false;
             int fileNumber = data.ProjectFileStructure.ConnectionList.Count;
-            // Threads are created and started in groups of 20 connections. Only capped runs wait
-            // for each group to finish before starting the next one.
+            // Threads are created and started in groups of 20 connections, and each group is
+            // waited for before the next one starts.
             int simulThreads = 20;
 
-            // A cancel window and per-group waiting are used for PDF export, or when more than 200
-            // connections are dirty.
+            // A cancel window is used for PDF export, or when more than 200 connections are dirty.
             if ((saveReport && extension == ".pdf") || data.ProjectFileStructure.ConnectionList.Count(p => p.IsDirty) > 200)
             {
                 threadLimit = true;
@@ -231,9 +230,8 @@ namespace Welvatro.Forms
                         }
 
 
-                        // Without the cap, threads from all groups run at once. The method can
-                        // then return, and reset the cursor and flag, before those threads finish.
-                        if (threadLimit || (saveReport && extension == ".pdf"))
+                        // Every group is waited for, so that the CSV, and the caller's totals, come
+                        // after the calculations.
                         {
                             while (listOfthreads.Any(t => t.IsAlive))
                             {
@@ -245,12 +243,12 @@ namespace Welvatro.Forms
                                 else
                                 {
                                     // After the cancel window closes, the threads of the current
-                                    // group are aborted. The outer loop then skips all remaining
-                                    // groups.
+                                    // group are let finish, since .NET cannot abort a thread. The
+                                    // outer loop then skips all remaining groups.
                                     calcsCanceled = true;
                                     foreach (Thread thread in listOfthreads)
                                     {
-                                        thread.Abort();
+                                        thread.Join();
                                     }
                                 }
                             }
@@ -309,6 +307,11 @@ namespace Welvatro.Forms
             data.DetailDataDict[EMemberType.Bracing] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Bracing).Value;
             data.DetailDataDict[EMemberType.Girder] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Girder).Value;
             data.DetailDataDict[EMemberType.AllMembers] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.AllMembers).Value;
+            data.DetailDataDict[EMemberType.SingleCleat] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.SingleCleat).Value;
+            data.DetailDataDict[EMemberType.Gusset1] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Gusset1).Value;
+            data.DetailDataDict[EMemberType.Gusset2] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Gusset2).Value;
+            data.DetailDataDict[EMemberType.Brace1] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Brace1).Value;
+            data.DetailDataDict[EMemberType.Brace2] = connection.DetailDataDict.First(m => m.Value.MemberType == EMemberType.Brace2).Value;
             data.JointConfig = connection.ConnectionType;
             data.Preferences.ConnectionPreferences = connection.ConnectionPreferences;
             data.CalcMode = connection.CalcMode;

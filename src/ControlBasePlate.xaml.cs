@@ -8,6 +8,11 @@ namespace Welvatro.Forms;
 public partial class ControlBasePlate : UserControl
 {
     /// <summary>
+    /// The unit captions that the fields bind to through their UserControl ancestor.
+    /// </summary>
+    public UnitConversion UnitConversion { get; set; }
+
+    /// <summary>
     /// Sets no DataContext; the XAML bindings use the one inherited from the parent.
     /// </summary>
     public ControlBasePlate()

@@ -9,6 +9,11 @@ namespace Welvatro.Forms;
 /// </summary>
 public partial class ControlBeam : UserControl
 {
+    /// <summary>
+    /// The unit captions that the fields bind to through their UserControl ancestor.
+    /// </summary>
+    public UnitConversion UnitConversion { get; set; }
+
     public ControlBeam( CommonData data )
     {
         InitializeComponent();

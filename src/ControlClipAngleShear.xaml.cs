@@ -15,12 +15,14 @@ namespace Welvatro.Forms
         {
             InitializeComponent();
 
-            this.DataContext = data;
             _data = data;
 
             // Cached once, so the handlers work on this angle even if the selected member changes
             // later.
             _clipAngle = _data.SelectedMember.WinConnect.ShearClipAngle;
+            // Set last: the radio buttons bind through it and raise Checked, whose handlers read
+            // the two fields above.
+            this.DataContext = data;
 
             //Gusset side gage only applies when a brace is active
             if (!CommonMethods.IsAnyBraceActive(_data))

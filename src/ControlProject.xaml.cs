@@ -41,6 +41,8 @@ namespace Welvatro.Forms
         /// <summary>
         /// DataContext is cast to CommonData only when set. The tree is built before the counts are
         /// filled in, because the counts are written into the per-filter items the build registers.
+        /// It is built on the first Loaded only: a host that unloads and reloads the control (a
+        /// TabControl does) would register the names again, which throws.
         /// </summary>
         void ControlProject_Loaded(object sender, RoutedEventArgs e)
         {
@@ -49,7 +51,10 @@ namespace Welvatro.Forms
                 _data = (CommonData)DataContext;
             }
 
-            BuildTreeView();
+            if (treeViewFilterPanel.Items.Count == 0)
+            {
+                BuildTreeView();
+            }
             // Raising OnPropertyChanged with a null name tells WPF bindings to refresh every
             // property of ProjectFileStructure, including IsUpdateButtonEnabled.
             UpdateTreeViewCounts();
@@ -74,13 +79,14 @@ namespace Welvatro.Forms
         /// <summary>
         /// Moves the selection forward to the next connection whose NumberOfNoGoods is non-zero,
         /// wrapping from the last row to row 0. It does nothing when the list has one row or fewer,
-        /// or when no connection in ConnectionList has failed checks.
+        /// or when no connection in the shown list has failed checks: the loop steps through that
+        /// list, so it would never end if the NGs were only in connections filtered out.
         /// </summary>
         internal void ScrollGridToNextNG()
         {
             if (!(_data.ProjectConnectionListCount <= 1))
             {
-                if (_data.ProjectFileStructure.ConnectionList.Sum(c => c.NumberOfNoGoods) > 0)
+                if (_data.ProjectConnectionList.Sum(c => c.NumberOfNoGoods) > 0)
                 {
                     // Gives the project a selected connection before stepping. _selectedIndex
                     // itself is not reset here.
@@ -116,7 +122,7 @@ namespace Welvatro.Forms
         {
             if (!(_data.ProjectConnectionListCount <= 1))
             {
-                if (_data.ProjectFileStructure.ConnectionList.Sum(c => c.NumberOfNoGoods) > 0)
+                if (_data.ProjectConnectionList.Sum(c => c.NumberOfNoGoods) > 0)
                 {
                     if (_data.ProjectFileStructure.SelectedProjectConnection == null)
                     {

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Welvatro.UI.DataAccess;
 
 namespace Welvatro.Forms
 {
@@ -11,6 +12,14 @@ namespace Welvatro.Forms
         public ControlProjectBatchEdit()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The bolt sizes follow the drawing's units, which may have changed since the last time.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            cbxBoltSize.ItemsSource = CommonMethods.BoltSizes(((CommonData)DataContext).Units);
         }
         /// <summary>
         /// Each pick flips the branch between open and closed. Selected bubbles from nested items,

@@ -27,12 +27,15 @@ namespace Welvatro.Forms
 
         /// <summary>
         /// Any edit from a child control flags this row as changed, then raises a change with a
-        /// null name so every bound property refreshes.
+        /// null name so every bound property refreshes. Only the selected row shows its details,
+        /// and the editor holds that connection, so ApplyChanges bubbles up for the main window to
+        /// calculate it again.
         /// </summary>
         private void welvatroControl_DataChanged(object sender, EventArgs e)
         {
             _data.IsDirty = true;
             ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged(null);
+            RaiseEvent(new RoutedEventArgs(ControlProject.ApplyChangesEvent));
         }
 
         private void tbxName_GotFocus(object sender, RoutedEventArgs e)

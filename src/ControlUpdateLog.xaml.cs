@@ -13,6 +13,8 @@ namespace Welvatro.Forms
         public ControlUpdateLog()
         {
             InitializeComponent();
+            // The log ships beside the program; the link needs its absolute address.
+            linkUpdateLog.NavigateUri = new System.Uri(System.IO.Path.Combine(System.AppContext.BaseDirectory, "UpdateLog.txt"));
         }
 
         private void link_RequestNavigate(object sender, RequestNavigateEventArgs e)

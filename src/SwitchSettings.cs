@@ -53,7 +53,7 @@ public class SwitchSettings
     {
         if (DisplayWarningMessage(data))
         {
-            var result = MessageBox.Show("Calc Mode has been changed.\r\rWould you like to clear all user set values?", "WARNING", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
+            var result = MessageBox.Show("Steel Code has been changed.\r\rWould you like to clear all user set values?", "WARNING", MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
             switch (result)
             {
                 case MessageBoxResult.Yes:

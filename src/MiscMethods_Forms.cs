@@ -1,0 +1,16 @@
+using Welvatro.UI.DataAccess;
+
+namespace Welvatro.Forms
+{
+    class MiscMethods_Forms
+    {
+        /// <summary>
+        /// Starts a project of one new connection, selected, which the editor then shows.
+        /// </summary>
+        internal void ClearProject(CommonData data)
+        {
+            new DefaultData().SetDefaultData(data);
+            data.OnPropertyChanged(null);
+        }
+    }
+}
