@@ -27,8 +27,9 @@ namespace Welvatro.Forms
         }
 
         /// <summary>
-        /// Replaces nothing itself: the caller has emptied the project. The PDF's connections come
-        /// from the project server, and the first is selected by the caller once none is.
+        /// Fills the project, which the caller has emptied, with the connections that the project
+        /// server holds for the PDF. No connection is left selected, so that the caller selects
+        /// and edits the first; when the server fails, the user is told why.
         /// </summary>
         internal void ImportSelectedPDF(CommonData data, int PK_ID)
         {
