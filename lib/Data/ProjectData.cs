@@ -78,8 +78,8 @@ namespace Welvatro.Data
     public class ProjectFileStructure : NotifyPropertyChangedWelvatro
     {
         private ProjectConnection _selectedProjectConnection;
-        private double _batchBoltSize;
-        private string _batchWeldName;
+        private double _batchBoltSize = CommonDataStatic.Preferences.DefaultBolt.BoltSize;
+        private string _batchWeldName = CommonDataStatic.Preferences.DefaultElectrode.Name;
 
         public List<ProjectConnection> ConnectionList { get; set; } = new List<ProjectConnection>();
 
@@ -91,7 +91,8 @@ namespace Welvatro.Data
         }
 
         /// <summary>
-        /// The bolt size that the batch edit gives the selected connections.
+        /// The bolt size that the batch edit gives the selected connections; like the weld, it
+        /// starts from the preferences, as the project view resets it.
         /// </summary>
         [IgnoreDataMember]
         public double BatchBoltSize
