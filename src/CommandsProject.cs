@@ -36,7 +36,10 @@ namespace Welvatro.Forms
             CommonDataStatic.IsProcessing = true;
             try
             {
-                data.ProjectFileStructure.ConnectionList.AddRange(new ProjectServer().GetConnections(PK_ID));
+                foreach (ProjectConnection connection in new ProjectServer().GetConnections(PK_ID))
+                {
+                    data.ProjectFileStructure.ConnectionList.Add(connection);
+                }
                 data.ProjectFileStructure.SelectedProjectConnection = null;
                 data.ProjectFileName = string.Empty;
             }

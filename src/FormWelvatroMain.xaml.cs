@@ -134,7 +134,6 @@ namespace Welvatro.Forms
             btnApply.Focus();
             _applyChanges.ApplyChangesToDrawing(_data);
             lstDrawing.ItemsSource = _data.UnityInteraction.DrawingViews.ToList();
-            ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged(null);
         }
 
         private void btnApply_Click(object sender, RoutedEventArgs e)
@@ -239,7 +238,6 @@ namespace Welvatro.Forms
         private void menuExportReports_Click(object sender, RoutedEventArgs e)
         {
             new BatchProcessProject().BatchSaveReports(_data, this);
-            ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged(null);
             _data.OnPropertyChanged("ProjectConnectionList");
         }
 

@@ -36,7 +36,7 @@ namespace Welvatro.UI.DataAccess
         /// The connections stored for one PDF.
         /// </summary>
         /// <exception cref="IOException">The server cannot be reached, or holds no connections for the PDF.</exception>
-        public List<ProjectConnection> GetConnections(int pkId)
+        public IEnumerable<ProjectConnection> GetConnections(int pkId)
         {
             Project_Pdfs pdf = GetProjectPdfs().FirstOrDefault(p => p.PK_ID == pkId);
             ProjectFileStructure project = pdf == null ? null : new LoadDataFromXML().DecompressAndLoadFile(Path.Combine(Folder, Path.ChangeExtension(pdf.Name, ".dpj")));

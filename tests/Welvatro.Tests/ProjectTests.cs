@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Welvatro.Data;
 using Welvatro.UI.DataAccess;
@@ -69,6 +70,29 @@ namespace Welvatro.Tests
             data.FilterGussetToColumn.Clear();
             data.FilterCalcMode.Add(ECalcMode.LRFD);
             Assert.Empty(Names(data));
+        }
+
+        [Fact]
+        public void SelectedOrDirtyConnectionsEnableTheUpdateAndSaySo()
+        {
+            ProjectFileStructure project = Project().ProjectFileStructure;
+            ProjectConnection added = TestData.BeamConnection("B4", ESteelCode.AISC360, EShearCarriedBy.ClipAngle);
+            project.ConnectionList.Add(added);
+            List<string> raised = new List<string>();
+            project.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            Assert.False(project.IsUpdateButtonEnabled);
+
+            project.ConnectionList[0].IsSelected = true;
+            Assert.True(project.IsUpdateButtonEnabled);
+            Assert.Contains("IsUpdateButtonEnabled", raised);
+            Assert.Equal(0, project.ConnectionsRequiringUpdate);
+
+            project.ConnectionList[0].IsSelected = false;
+            raised.Clear();
+            added.IsDirty = true;
+            Assert.True(project.IsUpdateButtonEnabled);
+            Assert.Equal(1, project.ConnectionsRequiringUpdate);
+            Assert.Contains("ConnectionsRequiringUpdate", raised);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using Welvatro.Data;
 using Welvatro.UI.DataAccess;
@@ -38,8 +39,7 @@ namespace Welvatro.Tests
         public static CommonData DataWith(params ProjectConnection[] connections)
         {
             CommonData data = new CommonData(false);
-            data.ProjectFileStructure.ConnectionList.Clear();
-            data.ProjectFileStructure.ConnectionList.AddRange(connections);
+            data.ProjectFileStructure.ConnectionList = new ObservableCollection<ProjectConnection>(connections);
             return data;
         }
     }
