@@ -5,12 +5,12 @@ namespace Welvatro.Forms
     class MiscMethods_Forms
     {
         /// <summary>
-        /// Starts a project of one new connection, selected, which the editor then shows.
+        /// Starts a project of one new connection, selected, which the editor then shows: setting
+        /// the new project refreshes every view of the data.
         /// </summary>
         internal void ClearProject(CommonData data)
         {
             new DefaultData().SetDefaultData(data);
-            data.OnPropertyChanged(null);
         }
     }
 }
