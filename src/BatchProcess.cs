@@ -91,6 +91,7 @@ namespace Welvatro.Forms
                 File.WriteAllLines(baseDirectory + "CapacityResultList.txt", capacityResultListOutput);
                 File.WriteAllLines(baseDirectory + "CapacityMethodList.txt", capacityMethodListOutput);
                 File.WriteAllLines(baseDirectory + "MethodList.txt", methodListOutput);
+                CommonDataStatic.LoadingFileInProgress = false;
 
             }
             else

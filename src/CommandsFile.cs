@@ -172,13 +172,22 @@ namespace Welvatro.Forms
                 }
             }
 
+            // The dialog offers projects only at that tier, and below it a project that was typed
+            // or handed in is refused too, before the drawing is reset.
+            if (path.Contains(".dpj") && !data.LicenseMinimumInternal)
+            {
+                System.Windows.MessageBox.Show(CommonDataStatic.CommonLists.LicenseTypes[ELicenseType.License_EnterpriseInternal] + " license required to open this file.", "LICENSE ERROR", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return string.Empty;
+            }
+
             // Defaults are reset and Unity is cleared before the file is validated. From here on,
             // a refused or invalid file leaves an empty drawing rather than the previous one.
             new DefaultData().SetDefaultData(data);
             data.UnityInteraction.SendDataToUnity("NEW_DRAWING");
 
-            // Project files are returned straight away. They get no license check, no material
-            // import and no recent-file entry here; the caller loads them from the returned path.
+            // Project files are returned straight away. They get no check of the file's license, no
+            // material import and no recent-file entry here; the caller loads them from the
+            // returned path.
             if (path.Contains(".dpj"))
             {
                 return path;
@@ -271,6 +280,10 @@ namespace Welvatro.Forms
                 return string.Empty;
             }
 
+            // The drawing's one connection was made by SetDefaultData with the old settings; it
+            // takes the drawing's.
+            new CommandsProject().SaveFile(data, false);
+
             // Reset this to the first component.
             data.MemberType = (EMemberType)data.MemberList.GetKey(0);
 
@@ -310,9 +323,10 @@ namespace Welvatro.Forms
             if (!CommonMethods.IsAnyMemberActive(data))
                 return false; // No comparison needed, all members are inactive
 
-            // More than one connection makes this a project. Projects are compared through the
-            // compressed project file rather than a .dsn.
-            if (data.ProjectConnectionList.Count > 1)
+            // More than one connection, or a project file, makes this a project. Projects are
+            // compared through the compressed project file rather than a .dsn, and only a
+            // drawing's connection takes the file's name.
+            if (data.ProjectConnectionList.Count > 1 || data.ProjectFileName != string.Empty)
             {
                 standardDrawing = false;
             }

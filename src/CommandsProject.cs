@@ -29,11 +29,13 @@ namespace Welvatro.Forms
         /// <summary>
         /// Fills the project, which the caller has emptied, with the connections that the project
         /// server holds for the PDF. No connection is left selected, so that the caller selects
-        /// and edits the first; when the server fails, the user is told why.
+        /// and edits the first; when the server fails, the user is told why. Either way the
+        /// project is no longer the file it was loaded from, so nothing is written over that file.
         /// </summary>
         internal void ImportSelectedPDF(CommonData data, int PK_ID)
         {
             CommonDataStatic.IsProcessing = true;
+            data.ProjectFileName = string.Empty;
             try
             {
                 foreach (ProjectConnection connection in new ProjectServer().GetConnections(PK_ID))
@@ -41,7 +43,6 @@ namespace Welvatro.Forms
                     data.ProjectFileStructure.ConnectionList.Add(connection);
                 }
                 data.ProjectFileStructure.SelectedProjectConnection = null;
-                data.ProjectFileName = string.Empty;
             }
             catch (IOException ex)
             {

@@ -252,6 +252,19 @@ namespace Welvatro.Forms
         }
 
         /// <summary>
+        /// When the shown list changes, the grid keeps a selected connection that stays in it, at
+        /// whatever index, and raises no SelectionChanged; so the index is taken again here, -1
+        /// when the selected connection is not shown. The first list comes before Loaded.
+        /// </summary>
+        void dataGrid_TargetUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
+        {
+            if (_data != null)
+            {
+                _selectedIndex = _data.ProjectConnectionList.IndexOf(_data.ProjectFileStructure.SelectedProjectConnection);
+            }
+        }
+
+        /// <summary>
         /// Forces a layout pass so the row heights reflect the details just shown or hidden.
         /// </summary>
         void dataGrid_RowDetailsVisibilityChanged(object sender, DataGridRowDetailsEventArgs e)
@@ -263,7 +276,7 @@ namespace Welvatro.Forms
         #region Update Button Event
         /// <summary>
         /// Applies the pending batch edits, refreshes the filter counts, then recalculates all
-        /// connections.
+        /// connections. With no connection shown, no editor is loaded.
         /// </summary>
         void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
@@ -301,7 +314,8 @@ namespace Welvatro.Forms
             // reloads the row at _selectedIndex in every case, so the editor reflects the
             // recalculated data.
             ResetSelectedConnection();
-            _commandsProject.EditInMainWelvatroUI(_data, _data.ProjectConnectionList[_selectedIndex]);
+            if (_selectedIndex >= 0 && _selectedIndex < _data.ProjectConnectionListCount)
+                _commandsProject.EditInMainWelvatroUI(_data, _data.ProjectConnectionList[_selectedIndex]);
         }
         #endregion Update Button Event
 

@@ -15,19 +15,27 @@ namespace Welvatro.Forms
         }
 
         /// <summary>
-        /// The bolt sizes follow the drawing's units, which may have changed since the last time.
+        /// The bolt sizes are those of the drawing's units, and follow each switch of the units.
         /// </summary>
-        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            cbxBoltSize.ItemsSource = CommonMethods.BoltSizes(((CommonData)DataContext).Units);
+            CommonData data = (CommonData)DataContext;
+            cbxBoltSize.ItemsSource = CommonMethods.BoltSizes(data.Units);
+            data.PropertyChanged += (s, args) =>
+            {
+                if (args.PropertyName == "Units")
+                    cbxBoltSize.ItemsSource = CommonMethods.BoltSizes(data.Units);
+            };
         }
         /// <summary>
-        /// Each pick flips the branch between open and closed. Selected bubbles from nested items,
-        /// so a child pick also reaches its parent's handler.
+        /// Each pick flips the branch between open and closed. Selected bubbles, so the pick is
+        /// handled here: otherwise it would also flip every branch that holds the item, and
+        /// focusing a box would close the branches that show it.
         /// </summary>
         private void treeView_Select(object sender, RoutedEventArgs e)
         {
             ((TreeViewItem)sender).IsExpanded = !((TreeViewItem)sender).IsExpanded;
+            e.Handled = true;
         }
 
     }

@@ -17,12 +17,13 @@ namespace Welvatro.Forms
             InitializeComponent();
         }
         /// <summary>
-        /// The cast throws for a non-ProjectConnection context. Until a context is set, the field
-        /// stays null.
+        /// A context that is not a connection, such as the {DisconnectedItem} that WPF gives the
+        /// details of a row whose list was replaced, leaves the control without one. Until a
+        /// context is set, the field stays null.
         /// </summary>
         private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            _data = ((ProjectConnection)this.DataContext);
+            _data = this.DataContext as ProjectConnection;
         }
 
         /// <summary>

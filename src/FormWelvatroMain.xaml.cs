@@ -37,14 +37,15 @@ namespace Welvatro.Forms
             InitializeComponent();
             _data = new CommonData(true);
             _commandsFile.NewFile(_data);
-            DataContext = _data;
 
+            // The choices get their items before their first SelectedItem comes from the data.
             cbxJointConfig.ItemsSource = Enum.GetValues<EJointConfiguration>();
             cbxShear.ItemsSource = Enum.GetValues<EShearCarriedBy>();
             cbxMoment.ItemsSource = Enum.GetValues<EMomentCarriedBy>();
             cbxGussetToColumn.ItemsSource = Enum.GetValues<EBraceConnectionTypes>();
             cbxBraceToGusset.ItemsSource = Enum.GetValues<EConnectionStyle>();
             cbxColumnSplice.ItemsSource = Enum.GetValues<EColumnSplice>();
+            DataContext = _data;
 
             BuildSteelBeamMesher();
             _data.PropertyChanged += Data_PropertyChanged;
@@ -124,7 +125,7 @@ namespace Welvatro.Forms
         private void BuildSteelBeamMesher()
         {
             _shownUnits = _data.Units;
-            contentBeam.Content = new ControlBeam(_data) { DataContext = new BeamReactions(), UnitConversion = new UnitConversion(_data.Units) };
+            contentBeam.Content = new ControlBeam(_data) { DataContext = new BeamReactions(_data.Units), UnitConversion = new UnitConversion(_data.Units) };
             contentBasePlate.Content = new ControlBasePlate { DataContext = new BasePlateCalculation(_data.Units), UnitConversion = new UnitConversion(_data.Units) };
         }
 
@@ -134,6 +135,7 @@ namespace Welvatro.Forms
             btnApply.Focus();
             _applyChanges.ApplyChangesToDrawing(_data);
             lstDrawing.ItemsSource = _data.UnityInteraction.DrawingViews.ToList();
+            ctrlProject.UpdateTreeViewCounts();
         }
 
         private void btnApply_Click(object sender, RoutedEventArgs e)
@@ -164,7 +166,7 @@ namespace Welvatro.Forms
             else if (e.Key == Key.F3 && ctrlProject.IsLoaded)
                 ctrlProject.ScrollGridToNextNG();
             else if (control && e.Key == Key.N)
-                _commandsFile.NewFile(_data);
+                NewFile();
             else if (control && e.Key == Key.O)
                 OpenFile(string.Empty);
             else if (control && e.Key == Key.S)
@@ -178,7 +180,7 @@ namespace Welvatro.Forms
         #region File menu
         private void menuNew_Click(object sender, RoutedEventArgs e)
         {
-            _commandsFile.NewFile(_data);
+            NewFile();
         }
 
         private void menuOpen_Click(object sender, RoutedEventArgs e)
@@ -203,11 +205,24 @@ namespace Welvatro.Forms
         }
 
         /// <summary>
+        /// Neither a key gesture nor a menu click takes the focus from the box being typed in, so
+        /// New, Open and Save move it, as Apply does, to take in the typed value first. The filter
+        /// counts follow the project that New and Open leave.
+        /// </summary>
+        private void NewFile()
+        {
+            btnApply.Focus();
+            _commandsFile.NewFile(_data);
+            ctrlProject.UpdateTreeViewCounts();
+        }
+
+        /// <summary>
         /// A project (.dpj) comes back as its path, and is loaded here with its first connection
         /// in the editor.
         /// </summary>
         private void OpenFile(string path)
         {
+            btnApply.Focus();
             string openedPath = _commandsFile.OpenFile(_data, path);
             if (Path.GetExtension(openedPath) == ".dpj")
             {
@@ -215,13 +230,16 @@ namespace Welvatro.Forms
                 if (project == null || project.ConnectionList.Count == 0)
                 {
                     MessageBox.Show("Invalid file, no data loaded.", "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
-                    return;
                 }
-                _data.ProjectFileStructure = project;
-                _data.ProjectFileName = openedPath;
-                project.SelectedProjectConnection = project.ConnectionList[0];
-                _commandsProject.EditInMainWelvatroUI(_data, project.SelectedProjectConnection);
+                else
+                {
+                    _data.ProjectFileStructure = project;
+                    _data.ProjectFileName = openedPath;
+                    project.SelectedProjectConnection = project.ConnectionList[0];
+                    _commandsProject.EditInMainWelvatroUI(_data, project.SelectedProjectConnection);
+                }
             }
+            ctrlProject.UpdateTreeViewCounts();
         }
 
         /// <summary>
@@ -229,6 +247,7 @@ namespace Welvatro.Forms
         /// </summary>
         private void SaveFile()
         {
+            btnApply.Focus();
             if (_data.ProjectFileName != string.Empty)
                 _commandsProject.SaveFile(_data, true);
             else
@@ -273,15 +292,24 @@ namespace Welvatro.Forms
         #endregion
 
         #region Settings menu
+        /// <summary>
+        /// A switch that goes ahead converts the drawing into the new units.
+        /// </summary>
         private void menuUnits_Click(object sender, RoutedEventArgs e)
         {
+            EUnit units = _data.Units;
             SwitchSetting(sender, () => _data.Units, u => _data.Units = u, _switchSettings.SwitchUnits);
+            if (_data.Units != units)
+                CommonMethods.ConvertToUnits(_data);
         }
 
+        /// <summary>
+        /// The shapes of the code are loaded with it, before the warning's message box lets the
+        /// queued RefreshEditor show them.
+        /// </summary>
         private void menuSteelCode_Click(object sender, RoutedEventArgs e)
         {
-            SwitchSetting(sender, () => _data.SteelCode, c => _data.SteelCode = c, _switchSettings.SwitchSteelCode);
-            new LoadDataFromXML().LoadShapes(_data.SteelCode);
+            SwitchSetting(sender, () => _data.SteelCode, c => { new LoadDataFromXML().LoadShapes(c); _data.SteelCode = c; }, _switchSettings.SwitchSteelCode);
         }
 
         private void menuCalcMode_Click(object sender, RoutedEventArgs e)

@@ -4,14 +4,21 @@ using Welvatro.Data;
 namespace Welvatro.Calculations
 {
     /// <summary>
-    /// The end reactions of a beam under a uniform load (lb/ft) over its span (ft), in kips, for
-    /// each way its ends are supported. The left end is the fixed one where only one is.
+    /// The end reactions of a beam under a uniform load (lb/ft) over its span (ft, or mm in metric
+    /// drawings, as the span's caption reads), in kips, for each way its ends are supported. The
+    /// left end is the fixed one where only one is.
     /// </summary>
     public class BeamReactions : NotifyPropertyChangedWelvatro
     {
+        private readonly bool _metric;
         private double _uniformLoad = 1000;
         private double _span = 20;
         private string _selectedReaction = BeamReactionTypes.SIMPLY_SUPPORTED;
+
+        public BeamReactions(EUnit units)
+        {
+            _metric = units == EUnit.Metric;
+        }
 
         public BeamReactionTypes ReactionTypes { get; } = new BeamReactionTypes();
 
@@ -58,7 +65,7 @@ namespace Welvatro.Calculations
         {
             get
             {
-                double total = UniformLoad * Span / 1000;
+                double total = UniformLoad * (_metric ? Span / 304.8 : Span) / 1000;
                 double left;
                 switch (SelectedReaction)
                 {

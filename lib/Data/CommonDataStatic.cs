@@ -36,7 +36,8 @@ namespace Welvatro.Data
 
         public static bool ForceSave { get; set; }
         /// <summary>
-        /// Set when a loaded file brought materials or welds that this installation did not have.
+        /// Whether the file just loaded brought materials or welds that this installation did not
+        /// have; batch loads leave it alone.
         /// </summary>
         public static bool NeedToSaveMaterialsOrWelds { get; set; }
         public static bool LoadingFileInProgress { get; set; }

@@ -8,6 +8,13 @@ namespace Welvatro.Data
     /// </summary>
     public class Preferences
     {
+        /// <summary>
+        /// The session's units, kept here so that the blank copies of batch runs calculate in them.
+        /// </summary>
+        public EUnit Units { get; set; }
+        /// <summary>
+        /// In the units above: a new drawing's bolts and the batch edit's bolt size start from it.
+        /// </summary>
         public Bolt DefaultBolt { get; set; } = new Bolt();
         public Weld DefaultElectrode { get; set; } = new Weld { Name = "E70XX", Fexx = 70 };
         public ConnectionPreferences ConnectionPreferences { get; set; } = new ConnectionPreferences();

@@ -36,7 +36,6 @@ namespace Welvatro.UI.DataAccess
         private Dictionary<EMemberType, DetailData> _detailDataDict;
         private ECalcMode _calcMode;
         private ESteelCode _steelCode;
-        private EUnit _units;
         private string _currentFilePath = string.Empty;
         private string _currentFileName = string.Empty;
 
@@ -116,10 +115,24 @@ namespace Welvatro.UI.DataAccess
             set { Set(ref _steelCode, value); }
         }
 
+        /// <summary>
+        /// Setting the units converts nothing of the drawing, only the default bolt and the batch
+        /// edit's bolt size that start from it. The bolt sizes that the batch edit offers follow
+        /// the units, so they are raised before its size is set.
+        /// </summary>
         public EUnit Units
         {
-            get { return _units; }
-            set { Set(ref _units, value); }
+            get { return Preferences.Units; }
+            set
+            {
+                if (Preferences.Units == value)
+                    return;
+                Preferences.DefaultBolt = Preferences.DefaultBolt.ShallowCopy();
+                Preferences.DefaultBolt.BoltSize = CommonMethods.NearestBoltSize(Preferences.DefaultBolt.BoltSize, value);
+                Preferences.Units = value;
+                OnPropertyChanged("Units");
+                ProjectFileStructure.BatchBoltSize = Preferences.DefaultBolt.BoltSize;
+            }
         }
 
         public ColumnSplice ColumnSplice { get; set; }
@@ -260,8 +273,8 @@ namespace Welvatro.UI.DataAccess
 
         /// <summary>
         /// The connections that pass the filters: within one header any checked value will do,
-        /// and every header with a checked value must be passed. The shear and moment headers look
-        /// at the active beams, the gusset headers at the active gussets and braces.
+        /// and every header with some of its values checked must be passed. The shear and moment
+        /// headers look at the active beams, the gusset headers at the active gussets and braces.
         /// </summary>
         public List<ProjectConnection> ProjectConnectionList
         {
@@ -350,9 +363,13 @@ namespace Welvatro.UI.DataAccess
             return new KeyValuePair<string, List<string>>(ProjectFilterDict[header], filter.Select(v => names[v]).ToList());
         }
 
-        private static bool Passes<T>(List<T> filter, IEnumerable<T> values)
+        /// <summary>
+        /// A header with no value checked, or with all of them, does not limit the list: a
+        /// connection without a member of the header's kind still passes it.
+        /// </summary>
+        private static bool Passes<T>(List<T> filter, IEnumerable<T> values) where T : struct, Enum
         {
-            return filter.Count == 0 || values.Any(filter.Contains);
+            return filter.Count == 0 || filter.Count == Enum.GetValues<T>().Length || values.Any(filter.Contains);
         }
 
         private static IEnumerable<DetailData> ActiveMembers(ProjectConnection connection, params EMemberType[] memberTypes)

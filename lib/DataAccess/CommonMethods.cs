@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welvatro.Data;
@@ -88,6 +89,41 @@ namespace Welvatro.UI.DataAccess
         public static double[] BoltSizes(EUnit units)
         {
             return units == EUnit.Metric ? new[] { 16.0, 20, 22, 24, 27, 30 } : new[] { 0.625, 0.75, 0.875, 1.0, 1.125, 1.25 };
+        }
+
+        /// <summary>
+        /// The standard size of the given units nearest to a bolt size of the other units: 0.75 in.
+        /// gives 20 mm, and 20 mm gives 0.75 in.
+        /// </summary>
+        public static double NearestBoltSize(double boltSize, EUnit units)
+        {
+            double converted = units == EUnit.Metric ? boltSize * 25.4 : boltSize / 25.4;
+            return BoltSizes(units).OrderBy(s => Math.Abs(s - converted)).First();
+        }
+
+        /// <summary>
+        /// Converts the drawing and the project's connections into the units just switched to: each
+        /// bolt to the nearest standard size, each shear force (1 kip = 4.448 kN) and moment
+        /// (1 kip-ft = 1.356 kN-m). The editor's members and bolts are those of a connection, so
+        /// each is taken once.
+        /// </summary>
+        public static void ConvertToUnits(CommonData data)
+        {
+            double force = data.Units == EUnit.Metric ? 4.448 : 1 / 4.448;
+            double moment = data.Units == EUnit.Metric ? 1.356 : 1 / 1.356;
+            List<DetailData> members = data.DetailDataDict.Values.Concat(data.ProjectFileStructure.ConnectionList.SelectMany(c => c.DetailDataDict.Values)).Distinct().ToList();
+            IEnumerable<Bolt> bolts = members.SelectMany(m => new[] { m.BoltBrace, m.BoltGusset, m.WinConnect.ShearClipAngle.BoltOslOnSupport,
+                    m.WinConnect.ShearClipAngle.BoltWebOnBeam, m.WinConnect.ShearClipAngle.BoltOnColumn, m.WinConnect.ShearClipAngle.BoltOnGusset })
+                .Concat(data.ProjectFileStructure.ConnectionList.Select(c => c.ColumnSplice.Bolt)).Append(data.ColumnSplice.Bolt).Distinct();
+            foreach (Bolt bolt in bolts)
+            {
+                bolt.BoltSize = NearestBoltSize(bolt.BoltSize, data.Units);
+            }
+            foreach (DetailData member in members)
+            {
+                member.ShearForce *= force;
+                member.Moment *= moment;
+            }
         }
     }
 }

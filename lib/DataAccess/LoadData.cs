@@ -31,8 +31,8 @@ namespace Welvatro.UI.DataAccess
                     joined = true;
                 }
             }
-            if (joined && !batch)
-                CommonDataStatic.NeedToSaveMaterialsOrWelds = true;
+            if (!batch)
+                CommonDataStatic.NeedToSaveMaterialsOrWelds = joined;
 
             if (readOnly)
                 return structure;

@@ -14,6 +14,11 @@ namespace Welvatro.UI.DataAccess
     public class ReportSave
     {
         private const int LINES_PER_PAGE = 50;
+        /// <summary>
+        /// 10 pt Courier is 6 pt a character, so a line of 88 fits between the margins of 40 pt on
+        /// a page 612 pt wide.
+        /// </summary>
+        private const int CHARACTERS_PER_LINE = 88;
 
         /// <summary>
         /// Writes the report in the format that the path's extension names: .pdf with its header,
@@ -52,17 +57,18 @@ namespace Welvatro.UI.DataAccess
         }
 
         /// <summary>
-        /// One page for every fifty lines, in a standard font so that no font needs embedding.
+        /// One page for every fifty lines, in a standard font so that no font needs embedding. A
+        /// line too long for the page goes on in the lines after it.
         /// </summary>
         private byte[] BuildPdf(List<string> lines, List<string> drawingViews)
         {
             PdfDocumentBuilder builder = new PdfDocumentBuilder();
             PdfDocumentBuilder.AddedFont font = builder.AddStandard14Font(Standard14Font.Courier);
-            List<List<string>> pages = lines.Select((line, index) => new { line, index })
+            List<List<string>> pages = lines.SelectMany(Wrap).Select((line, index) => new { line, index })
                 .GroupBy(l => l.index / LINES_PER_PAGE, l => l.line).Select(g => g.ToList()).ToList();
             if (drawingViews != null)
             {
-                pages.Add(new[] { "Drawing", string.Empty }.Concat(drawingViews.DefaultIfEmpty("No drawing was made.")).ToList());
+                pages.Add(new[] { "Drawing", string.Empty }.Concat(drawingViews.DefaultIfEmpty("No drawing was made.").SelectMany(Wrap)).ToList());
             }
             foreach (List<string> page in pages)
             {
@@ -73,6 +79,21 @@ namespace Welvatro.UI.DataAccess
                 }
             }
             return builder.Build();
+        }
+
+        /// <summary>
+        /// Breaks a line at its last space that fits, or where it must when a word alone is too long.
+        /// </summary>
+        private static IEnumerable<string> Wrap(string line)
+        {
+            while (line.Length > CHARACTERS_PER_LINE)
+            {
+                int end = line.LastIndexOf(' ', CHARACTERS_PER_LINE);
+                end = end > 0 ? end : CHARACTERS_PER_LINE;
+                yield return line.Substring(0, end);
+                line = line.Substring(end).TrimStart();
+            }
+            yield return line;
         }
     }
 }

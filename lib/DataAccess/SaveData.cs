@@ -7,13 +7,13 @@ namespace Welvatro.UI.DataAccess
     public class SaveData
     {
         /// <summary>
-        /// Writes the drawing (.dsn). The same drawing always gives the same bytes, since
-        /// IsSaveNeeded compares saves by their hashes.
+        /// Writes the drawing (.dsn) as indented XML. The same drawing always gives the same bytes,
+        /// whichever caller saves it, since IsSaveNeeded compares saves by their hashes.
         /// </summary>
-        /// <param name="indent">Indents the XML, for files that people may read.</param>
-        public void SaveWelvatroDrawing(CommonData data, string path, bool indent)
+        /// <param name="interactive">Set by the editor's saves, clear for batch runs; it does not change the bytes.</param>
+        public void SaveWelvatroDrawing(CommonData data, string path, bool interactive)
         {
-            XmlFile.Write(path, CreateSaveFileStructure(data, true), indent);
+            XmlFile.Write(path, CreateSaveFileStructure(data, true), true);
         }
 
         /// <summary>

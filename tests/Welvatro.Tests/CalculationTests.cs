@@ -8,12 +8,13 @@ namespace Welvatro.Tests
     public class CalculationTests
     {
         [Theory]
-        [InlineData(BeamReactionTypes.SIMPLY_SUPPORTED, "10.00 + 10.00")]
-        [InlineData(BeamReactionTypes.FIXED_PINNED, "7.50 + 12.50")]
-        [InlineData(BeamReactionTypes.CANTILEVER, "0.00 + 20.00")]
-        public void BeamReactionsShareTheUniformLoadByTheirSupports(string reactionType, string rightPlusLeft)
+        [InlineData(EUnit.Inch, 20, BeamReactionTypes.SIMPLY_SUPPORTED, "10.00 + 10.00")]
+        [InlineData(EUnit.Inch, 20, BeamReactionTypes.FIXED_PINNED, "7.50 + 12.50")]
+        [InlineData(EUnit.Inch, 20, BeamReactionTypes.CANTILEVER, "0.00 + 20.00")]
+        [InlineData(EUnit.Metric, 6096, BeamReactionTypes.SIMPLY_SUPPORTED, "10.00 + 10.00")]
+        public void BeamReactionsShareTheUniformLoadByTheirSupports(EUnit units, double span, string reactionType, string rightPlusLeft)
         {
-            BeamReactions beam = new BeamReactions { UniformLoad = 1000, Span = 20, SelectedReaction = reactionType };
+            BeamReactions beam = new BeamReactions(units) { UniformLoad = 1000, Span = span, SelectedReaction = reactionType };
 
             Assert.Equal(rightPlusLeft, beam.ReactionFVOut);
             Assert.Equal("0.00 + 0.00", beam.ReactionFHOut);
@@ -36,6 +37,53 @@ namespace Welvatro.Tests
 
             plate.tpMin = 2.5;
             Assert.Equal(2.5, plate.TpMin);
+        }
+
+        [Fact]
+        public void UnitSwitchConvertsTheDrawingOnceWhileSettingTheUnitsConvertsNothing()
+        {
+            CommonData data = new CommonData(false);
+            DetailData beam = data.DetailDataDict[EMemberType.Beam];
+            beam.ShearForce = 50;
+            beam.Moment = 10;
+
+            data.Units = EUnit.Metric;
+            Assert.Equal(0.75, beam.WinConnect.ShearClipAngle.BoltWebOnBeam.BoltSize);
+            Assert.Equal(50, beam.ShearForce);
+            Assert.Equal(20, data.Preferences.DefaultBolt.BoltSize);
+            Assert.Equal(20, data.ProjectFileStructure.BatchBoltSize);
+
+            // The drawing's connection shares its members and splice, which are converted once.
+            CommonMethods.ConvertToUnits(data);
+            Assert.Equal(20, beam.WinConnect.ShearClipAngle.BoltWebOnBeam.BoltSize);
+            Assert.Equal(20, data.ColumnSplice.Bolt.BoltSize);
+            Assert.Equal(222.4, beam.ShearForce, 6);
+            Assert.Equal(13.56, beam.Moment, 6);
+
+            data.Units = EUnit.Inch;
+            CommonMethods.ConvertToUnits(data);
+            Assert.Equal(0.75, beam.WinConnect.ShearClipAngle.BoltWebOnBeam.BoltSize);
+            Assert.Equal(50, beam.ShearForce, 6);
+            Assert.Equal(10, beam.Moment, 6);
+        }
+
+        [Fact]
+        public void BatchCopiesAndNewDrawingsTakeTheSessionsUnits()
+        {
+            CommonData session = new CommonData(true);
+            session.Units = EUnit.Metric;
+            try
+            {
+                CommonData copy = new CommonData(false);
+
+                Assert.Equal(EUnit.Metric, copy.Units);
+                Assert.Equal(20, copy.DetailDataDict[EMemberType.Beam].WinConnect.ShearClipAngle.BoltWebOnBeam.BoltSize);
+                Assert.Equal(20, copy.ProjectFileStructure.BatchBoltSize);
+            }
+            finally
+            {
+                session.Units = EUnit.Inch;
+            }
         }
 
         [Fact]

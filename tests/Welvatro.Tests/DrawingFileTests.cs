@@ -53,12 +53,12 @@ namespace Welvatro.Tests
         }
 
         [Fact]
-        public void SavesOfOneDrawingAreByteEqual()
+        public void SavesOfOneDrawingAreByteEqualWhicheverCallerSaves()
         {
             string folder = TestData.NewFolder();
             CommonData data = Drawing();
             new SaveData().SaveWelvatroDrawing(data, Path.Combine(folder, "a.dsn"), true);
-            new SaveData().SaveWelvatroDrawing(data, Path.Combine(folder, "b.dsn"), true);
+            new SaveData().SaveWelvatroDrawing(data, Path.Combine(folder, "b.dsn"), false);
 
             CommonData loaded = new CommonData(false);
             new LoadData().LoadWelvatroDrawing(loaded, Path.Combine(folder, "a.dsn"), false, false);
@@ -125,7 +125,20 @@ namespace Welvatro.Tests
             Assert.True(CommonDataStatic.NeedToSaveMaterialsOrWelds);
             Assert.Equal(60, CommonDataStatic.Materials.Single(m => m.Name == material.Name).Fy);
             Assert.Equal(80, CommonDataStatic.Welds.Single(w => w.Name == weld.Name).Fexx);
-            CommonDataStatic.NeedToSaveMaterialsOrWelds = false;
+
+            // The next file brings nothing new, so it asks nothing.
+            new LoadData().LoadWelvatroDrawing(new CommonData(false), path, true, false);
+            Assert.False(CommonDataStatic.NeedToSaveMaterialsOrWelds);
+        }
+
+        [Fact]
+        public void EulaIsWrittenFromTheResourceShippedInside()
+        {
+            string path = Path.Combine(TestData.NewFolder(), "EULA.txt");
+
+            new FileManipulatation().WriteResourceToFile(path);
+
+            Assert.StartsWith("Welvatro - End User Licence Agreement", File.ReadAllText(path));
         }
 
         [Fact]

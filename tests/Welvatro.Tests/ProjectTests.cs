@@ -43,12 +43,13 @@ namespace Welvatro.Tests
         public void ValuesOfOneHeaderShowTheConnectionsWithAnyOfThem()
         {
             CommonData data = Project();
-            data.FilterShear.Add(EShearCarriedBy.None);
+            data.FilterConfigurations.Add(EJointConfiguration.ColumnSplice);
+            data.FilterConfigurations.Add(EJointConfiguration.VerticalBrace);
+
+            Assert.Equal(new[] { "V1" }, Names(data));
+
+            data.FilterConfigurations.Clear();
             data.FilterShear.Add(EShearCarriedBy.ClipAngle);
-
-            Assert.Equal(new[] { "B1", "B2", "B3" }, Names(data));
-
-            data.FilterShear.Remove(EShearCarriedBy.None);
             Assert.Equal(new[] { "B1", "B2" }, Names(data));
             Assert.Equal(3, data.ProjectNumberOfNoGoodsTotal);
             Assert.Equal("2 of 4 connections shown", data.ProjectTotalConnectionsText);
@@ -70,6 +71,21 @@ namespace Welvatro.Tests
             data.FilterGussetToColumn.Clear();
             data.FilterCalcMode.Add(ECalcMode.LRFD);
             Assert.Empty(Names(data));
+        }
+
+        [Fact]
+        public void HeadersWithEveryValueCheckedDoNotLimitTheList()
+        {
+            CommonData data = Project();
+            data.FilterConfigurations.AddRange(System.Enum.GetValues<EJointConfiguration>());
+            data.FilterShear.AddRange(System.Enum.GetValues<EShearCarriedBy>());
+            data.FilterMoment.AddRange(System.Enum.GetValues<EMomentCarriedBy>());
+            data.FilterGussetToColumn.AddRange(System.Enum.GetValues<EBraceConnectionTypes>());
+            data.FilterBraceToGusset.AddRange(System.Enum.GetValues<EConnectionStyle>());
+            data.FilterSteelCode.AddRange(System.Enum.GetValues<ESteelCode>());
+            data.FilterCalcMode.AddRange(System.Enum.GetValues<ECalcMode>());
+
+            Assert.Equal(new[] { "B1", "B2", "B3", "V1" }, Names(data));
         }
 
         [Fact]

@@ -85,6 +85,23 @@ namespace Welvatro.Tests
         }
 
         [Fact]
+        public void PdfLinesTooLongForThePageGoOnInTheNextLine()
+        {
+            CommonData data = Calculated();
+            data.DetailReportLineList.Add(new ReportLine { LineString = "Beam, clip angle bolts on support: 3 x 0.75 in. bolts, bolt shear Rn/Omega = 35.78 kips < 40.00 kips (NG)" });
+            string path = Path.Combine(TestData.NewFolder(), "Frame.pdf");
+
+            new ReportSave().ExportReport(data, string.Empty, path, false, false, true);
+
+            using (PdfDocument pdf = PdfDocument.Open(path))
+            {
+                UglyToad.PdfPig.Content.Page page = pdf.GetPage(1);
+                Assert.All(page.Letters, l => Assert.True(l.EndBaseLine.X <= page.Width - 40 + 0.01));
+                Assert.Contains("40.00 kips (NG)", page.Text);
+            }
+        }
+
+        [Fact]
         public void RichTextReportEscapesItsLines()
         {
             CommonData data = Calculated();
