@@ -64,10 +64,12 @@ namespace Welvatro.Forms
                 if (CommonDataStatic.OpenTab != EOpenTab.SteelBeamMesher)
                 {
                     // Marking dirty and saving happen only outside server upload or download, but
-                    // the save structure is still sent to Unity in both cases.
+                    // the save structure is still sent to Unity in both cases. A project with no
+                    // selected connection (an import that brought none) has nothing to mark.
                     if (!CommonDataStatic.IsProcessing)//if not uploading/downloading from the server.
                     {
-                        data.ProjectFileStructure.SelectedProjectConnection.IsDirty = true;
+                        if (data.ProjectFileStructure.SelectedProjectConnection != null)
+                            data.ProjectFileStructure.SelectedProjectConnection.IsDirty = true;
                         CommandsProject cmdsProj = new CommandsProject();
                         cmdsProj.SaveFile(data, true);
                         data.UnityInteraction.SendDataToUnity("UNITY_PROJECT_FILE_CHANGED");                        

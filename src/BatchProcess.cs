@@ -53,13 +53,14 @@ namespace Welvatro.Forms
 
             CommonDataStatic.LoadingFileInProgress = true;
             // Detailed batch runs process files one at a time on the shared data, because each
-            // run's lists are copied out and then cleared.
-            if (CommonDataStatic.IsRunningDetailBatchReports && data.Preferences.DetailedReportType != EDetailedReportType.Off)
+            // run's lists are copied out and then cleared. An empty folder has no first path to
+            // take the folder from, and goes to the branch below, which has nothing to run.
+            if (files.Length > 0 && CommonDataStatic.IsRunningDetailBatchReports && data.Preferences.DetailedReportType != EDetailedReportType.Off)
             {//run no threads to avoid memory issue.
                 
-                // files[0] throws on an empty folder. The base directory is that first path with
-                // its file name removed, e.g. "C:\\a\\b.dsn" gives "C:\\a\\"; Replace removes
-                // every occurrence of the name, not only the last one.
+                // The base directory is the first path with its file name removed, e.g.
+                // "C:\\a\\b.dsn" gives "C:\\a\\"; Replace removes every occurrence of the name,
+                // not only the last one.
                 string[] dirs = files[0].Split("\\".ToCharArray());
                 string baseDirectoryVariable = dirs.Last();
                 string baseDirectory = files[0].Replace(baseDirectoryVariable, string.Empty);

@@ -73,11 +73,13 @@ namespace Welvatro.Forms
                         BathProcessCalculations(data, true, extension, saveFileDialog.FileName);
                     }
 
-                    // After an export, every connection is marked clean, including connections
-                    // that were not selected.
+                    // After an export, the connections that were calculated are marked clean: the
+                    // threaded batch calculates the dirty ones too, the PDF with drawings only the
+                    // selected ones.
                     foreach (ProjectConnection connection in data.ProjectFileStructure.ConnectionList)
                     {
-                        connection.IsDirty = false;
+                        if (saveFileDialog.FilterIndex != 2 || connection.IsSelected)
+                            connection.IsDirty = false;
                     }
                 }
             }

@@ -193,8 +193,6 @@ namespace Welvatro.Forms
                 return path;
             }
 
-            AddFileToRecentFileList(data, path);
-
             ELicenseType neededLicense;
             bool licenseCompatible = false;
             // This first load only reads the file's LicenseType so the license check can run
@@ -279,6 +277,9 @@ namespace Welvatro.Forms
                 CommonDataStatic.LoadingFileInProgress = false;
                 return string.Empty;
             }
+
+            // Only a file that opened joins the recent files.
+            AddFileToRecentFileList(data, path);
 
             // The drawing's one connection was made by SetDefaultData with the old settings; it
             // takes the drawing's.

@@ -165,8 +165,8 @@ namespace Welvatro.Forms
                 this.ctrlWeldSizeSupport.Visibility = Visibility.Collapsed;
                 ctrlEdgeDistTransSupport.DSCIsEnabled = false;
                 _clipAngle.BoltOslOnSupport.EdgeDistTransvDir_User = false;
-                ctrlEdgeDistTransBeam.DSCIsEnabled = false;
-                _clipAngle.BoltWebOnBeam.EdgeDistTransvDir_User = false;
+                // The beam side is bolted, so its edge distance stays editable and keeps its value.
+                ctrlEdgeDistTransBeam.DSCIsEnabled = true;
                 _clipAngle.BoltStagger = EBoltStagger.None;
             }
             //WELD ON BEAM && BOLT ON SUPPORT
