@@ -70,7 +70,7 @@ namespace Welvatro.Forms
                     }
                     else
                     {
-                        BathProcessCalculations(data, true, extension, saveFileDialog.FileName);
+                        BatchProcessCalculations(data, true, extension, saveFileDialog.FileName);
                     }
 
                     // After an export, the connections that were calculated are marked clean: the
@@ -134,16 +134,16 @@ namespace Welvatro.Forms
         /// <summary>
         /// Recalculates dirty connections without saving reports.
         /// </summary>
-        internal bool BathProcessCalculations(CommonData data)
+        internal bool BatchProcessCalculations(CommonData data)
         {
-            return BathProcessCalculations(data, false, string.Empty, string.Empty);
+            return BatchProcessCalculations(data, false, string.Empty, string.Empty);
         }
 
         /// <summary>
         /// Returns true when the run was cancelled, or when there was nothing dirty to do and no
         /// report was requested.
         /// </summary>
-        internal bool BathProcessCalculations(CommonData data, bool saveReport, string extension, string directoryName)
+        internal bool BatchProcessCalculations(CommonData data, bool saveReport, string extension, string directoryName)
         {
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
             List<Thread> listOfthreads = new List<Thread>();    // Keep tract of every thread instance

@@ -295,9 +295,9 @@ namespace Welvatro.Forms
             }
 
             BatchProcessProject _batchProcess = new BatchProcessProject();
-            // The dirty flags are cleared and the totals raised only when BathProcessCalculations
+            // The dirty flags are cleared and the totals raised only when BatchProcessCalculations
             // returns false. Otherwise the connections stay marked as needing an update.
-            if (!_batchProcess.BathProcessCalculations(_data))
+            if (!_batchProcess.BatchProcessCalculations(_data))
             {
                 foreach(ProjectConnection connection in _data.ProjectFileStructure.ConnectionList)
                 {
