@@ -138,7 +138,7 @@ namespace Welvatro.Forms
             //Welded Connection or WT Cut Shape
             else if ((_data.SelectedMember.BraceToGussetWeldedOrBolted == EConnectionStyle.Welded) || (_data.SelectedMember.ShapeType == EShapeType.WT_Cut))
             {
-                ctrlEndSetback.DSCAllowPostives = false;
+                ctrlEndSetback.DSCAllowPositives = false;
                 ctrlEndSetback.DSCAllowNegatives = true;
                 ctrlEndSetback.DSCAllowZero = false;
             }
@@ -146,7 +146,7 @@ namespace Welvatro.Forms
             //All other shapes and connections
             else
             {
-                ctrlEndSetback.DSCAllowPostives = true;
+                ctrlEndSetback.DSCAllowPositives = true;
                 ctrlEndSetback.DSCAllowNegatives = false;
                 ctrlEndSetback.DSCAllowZero = true;
             }

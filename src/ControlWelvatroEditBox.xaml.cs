@@ -73,7 +73,7 @@ namespace Welvatro.Forms
             set { SetValue(DSCIsCheckBoxEnabledProperty, value); }
         }
 
-        public bool DSCAllowPostives { get; set; } = true;
+        public bool DSCAllowPositives { get; set; } = true;
         public bool DSCAllowNegatives { get; set; } = true;
         public bool DSCAllowZero { get; set; } = true;
 
@@ -100,7 +100,7 @@ namespace Welvatro.Forms
                 return;
             }
             if (double.TryParse(tbxValue.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value)
-                && (value > 0 ? DSCAllowPostives : value < 0 ? DSCAllowNegatives : DSCAllowZero))
+                && (value > 0 ? DSCAllowPositives : value < 0 ? DSCAllowNegatives : DSCAllowZero))
             {
                 Text = tbxValue.Text;
                 DataChanged?.Invoke(this, EventArgs.Empty);
