@@ -13,13 +13,13 @@ namespace Welvatro.Forms
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The value must be a boxed double, because unboxing a boxed int fails here.
-            dynamic color = (double)value;
+            double capacity = (double)value;
 
             // Negative ratios and NaN fail both tests and fall through to red, like ratios above
             // 1.
-            if (((color >= 0) && ((color <= 0.9))))
+            if (((capacity >= 0) && ((capacity <= 0.9))))
                 return new SolidColorBrush(Color.FromRgb(12, 152, 122));
-            else if (((color > 0.9) && (color <= 1)))
+            else if (((capacity > 0.9) && (capacity <= 1)))
                 return new SolidColorBrush(Color.FromRgb(251, 177, 96));
             else
                 return new SolidColorBrush(Color.FromRgb(196, 71, 71));

@@ -13,11 +13,11 @@ namespace Welvatro.Forms
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            dynamic nmRejectedFromColor = value;
+            dynamic numberOfNoGoods = value;
 
             // The comparison binds at run time, so any numeric count type works, but a non-numeric
             // value throws.
-            if (nmRejectedFromColor == 0)
+            if (numberOfNoGoods == 0)
                 return new SolidColorBrush(Colors.Transparent);
             else
                 return new SolidColorBrush(Color.FromRgb(196, 71, 71));

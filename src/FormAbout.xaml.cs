@@ -30,8 +30,8 @@ namespace Welvatro.Forms
             {
                 // When the file is missing, write it out via WriteResourceToFile first so the open
                 // below has a file.
-                FileManipulatation _eileManip = new FileManipulatation();
-                _eileManip.WriteResourceToFile(ConstString.FILE_EULA);
+                FileManipulatation fileManipulation = new FileManipulatation();
+                fileManipulation.WriteResourceToFile(ConstString.FILE_EULA);
                 Process.Start(new ProcessStartInfo(ConstString.FILE_EULA) { UseShellExecute = true });
             }
         }
