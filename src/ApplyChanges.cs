@@ -103,16 +103,16 @@ namespace Welvatro.Forms
                             {
                                 data.ProjectFileStructure.SelectedProjectConnection.GaugeCapacity = data.ReportPanelList.Max(g => g.CapacityValue);
                             }
-                            ((INotifyPropertyChangedWelvatro)data.ProjectFileStructure.SelectedProjectConnection).OnPropertyChanged(null);
-                            ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("ProjectNumberOfNoGoodsTotal");
+                            data.ProjectFileStructure.SelectedProjectConnection.OnPropertyChanged(null);
+                            data.OnPropertyChanged("ProjectNumberOfNoGoodsTotal");
                         }
                     }
                 }
 
-                ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("IsMomentEnabled");
-                ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("IsAxialForceEnabled");
-                ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("AxialCompression");
-                ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("AxialTension");
+                data.OnPropertyChanged("IsMomentEnabled");
+                data.OnPropertyChanged("IsAxialForceEnabled");
+                data.OnPropertyChanged("AxialCompression");
+                data.OnPropertyChanged("AxialTension");
                 CommonDataStatic.ChangesAppliedForReport = true;
             }
             finally

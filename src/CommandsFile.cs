@@ -306,7 +306,7 @@ namespace Welvatro.Forms
             if (data.Preferences.RecentFileList.Count > 20)
                 data.Preferences.RecentFileList.RemoveAt(data.Preferences.RecentFileList.Count - 1);
 
-            ((INotifyPropertyChangedWelvatro)data).OnPropertyChanged("ContextMenuRecentFiles");
+            data.OnPropertyChanged("ContextMenuRecentFiles");
         }
         internal bool IsSaveNeeded(CommonData data)
         {

@@ -58,7 +58,7 @@ namespace Welvatro.Forms
             // Raising OnPropertyChanged with a null name tells WPF bindings to refresh every
             // property of ProjectFileStructure, including IsUpdateButtonEnabled.
             UpdateTreeViewCounts();
-            ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged(null);
+            _data.ProjectFileStructure.OnPropertyChanged(null);
         }
 
         /// <summary>
@@ -209,10 +209,10 @@ namespace Welvatro.Forms
                 // The batch bolt size and weld name are reset to the preference defaults on every
                 // selection change, so batch values typed before changing rows are replaced.
                 _data.ProjectFileStructure.BatchBoltSize =
-                    (double)CommonDataStatic.Preferences.DefaultBolt.ShallowCopy().BoltSize;
+                    CommonDataStatic.Preferences.DefaultBolt.BoltSize;
                 _data.ProjectFileStructure.BatchWeldName = CommonDataStatic.Preferences.DefaultElectrode.Name;
 
-                ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged("BatchBoltSize");
+                _data.ProjectFileStructure.OnPropertyChanged("BatchBoltSize");
             }
             // Puts the grid back on the previously tracked row. The flag is cleared after each
             // selection change, so it only swallows the one change caused by the checkbox click.
@@ -303,11 +303,11 @@ namespace Welvatro.Forms
                 {
                     connection.IsDirty = false;
                 }
-                ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged("IsUpdateButtonEnabled");
-                ((INotifyPropertyChangedWelvatro)_data.ProjectFileStructure).OnPropertyChanged("ConnectionsRequiringUpdate");
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectTotalConnectionsText");
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectNumberOfNoGoodsTotal");
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectConnectionList");
+                _data.ProjectFileStructure.OnPropertyChanged("IsUpdateButtonEnabled");
+                _data.ProjectFileStructure.OnPropertyChanged("ConnectionsRequiringUpdate");
+                _data.OnPropertyChanged("ProjectTotalConnectionsText");
+                _data.OnPropertyChanged("ProjectNumberOfNoGoodsTotal");
+                _data.OnPropertyChanged("ProjectConnectionList");
             }
 
             // ResetSelectedConnection only acts when nothing is selected. The next line then
@@ -336,8 +336,8 @@ namespace Welvatro.Forms
                 // to hide the PDF picker after an import.
                 _data.ProjectImportList.Clear();
 
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("IsProjectImportGridVisible");
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectConnectionList");
+                _data.OnPropertyChanged("IsProjectImportGridVisible");
+                _data.OnPropertyChanged("ProjectConnectionList");
                 UpdateTreeViewCounts();
             }
         }
@@ -725,10 +725,10 @@ namespace Welvatro.Forms
             }
             if (needRefresh)
             {
-                ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectConnectionList");
+                _data.OnPropertyChanged("ProjectConnectionList");
             }
-            ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectSelectedFiltersText");
-            ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectSelectedFiltersTextComplete");
+            _data.OnPropertyChanged("ProjectSelectedFiltersText");
+            _data.OnPropertyChanged("ProjectSelectedFiltersTextComplete");
         }
 
         /// <summary>
@@ -810,7 +810,7 @@ namespace Welvatro.Forms
                 UpdateFilterData((ProjectFilterData)item.Tag, isChecked, false);
             }
 
-            ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged("ProjectConnectionList");
+            _data.OnPropertyChanged("ProjectConnectionList");
         }
 
         void treeView_Select(object sender, RoutedEventArgs e)

@@ -35,7 +35,7 @@ namespace Welvatro.Forms
         private void welvatroControl_DataChanged(object sender, EventArgs e)
         {
             _data.IsDirty = true;
-            ((INotifyPropertyChangedWelvatro)_data).OnPropertyChanged(null);
+            _data.OnPropertyChanged(null);
             RaiseEvent(new RoutedEventArgs(ControlProject.ApplyChangesEvent));
         }
 

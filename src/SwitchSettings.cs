@@ -106,8 +106,8 @@ public class SwitchSettings
                         
                     }
                     //Update the current view
-                    ((INotifyPropertyChangedWelvatro)data.SelectedMember).OnPropertyChanged("ShearForce");
-                    ((INotifyPropertyChangedWelvatro)data.SelectedMember).OnPropertyChanged("Moment");
+                    data.SelectedMember.OnPropertyChanged("ShearForce");
+                    data.SelectedMember.OnPropertyChanged("Moment");
                     break;
                 case MessageBoxResult.No:
                     if (!CommonDataStatic.LoadingFileInProgress)
