@@ -165,10 +165,9 @@ namespace Welvatro.Forms
         //---------------------------------------------------------------------
         private void btnBolt_Click(object sender, RoutedEventArgs e)
         {
-            FormControlShell frmShell;
             // Opens the shared bolt selection dialog on the brace's bolt, BoltBrace. ShowDialog is
             // modal and blocks until the dialog is closed.
-            frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.BoltBrace), "Bolt Selection");
+            FormControlShell frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.BoltBrace), "Bolt Selection");
             frmShell.ShowDialog();
         }
     }

@@ -26,10 +26,9 @@ namespace Welvatro.Forms
         //---------------------------------------------------------------------
         private void btnBolt_Click(object sender, RoutedEventArgs e)
         {
-            FormControlShell frmShell;
             // Uses BoltGusset, not BoltBrace, so this dialog edits the gusset side bolt. The call
             // is modal.
-            frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.BoltGusset), "Bolt Selection");
+            FormControlShell frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.BoltGusset), "Bolt Selection");
             frmShell.ShowDialog();
         }
     }

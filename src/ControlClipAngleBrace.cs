@@ -26,10 +26,9 @@ namespace Welvatro.Forms
         //---------------------------------------------------------------------
         private void btnBoltColumn_Click(object sender, RoutedEventArgs e)
         {
-            FormControlShell frmShell;
             // Reaches through WinConnect.ShearClipAngle, so both must be set on the selected
             // member when the button is clicked. This button picks the bolt on the column leg.
-            frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.WinConnect.ShearClipAngle.BoltOnColumn), "Bolt Selection");
+            FormControlShell frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.WinConnect.ShearClipAngle.BoltOnColumn), "Bolt Selection");
             frmShell.ShowDialog();
         }
 
@@ -39,8 +38,7 @@ namespace Welvatro.Forms
         /// </summary>
         private void btnBoltGusset_Click(object sender, RoutedEventArgs e)
         {
-            FormControlShell frmShell;
-            frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.WinConnect.ShearClipAngle.BoltOnGusset), "Bolt Selection");
+            FormControlShell frmShell = new FormControlShell(_data, new ControlBoltSelection(_data, _data.SelectedMember.WinConnect.ShearClipAngle.BoltOnGusset), "Bolt Selection");
             frmShell.ShowDialog();
         }
     }
