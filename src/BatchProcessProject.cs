@@ -146,7 +146,7 @@ namespace Welvatro.Forms
         internal bool BatchProcessCalculations(CommonData data, bool saveReport, string extension, string directoryName)
         {
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-            List<Thread> listOfthreads = new List<Thread>();    // Keep tract of every thread instance
+            List<Thread> listOfThreads = new List<Thread>();    // Keep track of every thread instance
             Thread msgThread = null;
             bool calcsCanceled = false;
             bool threadLimit = false;
@@ -221,12 +221,12 @@ namespace Welvatro.Forms
                                         DoWork(data.ProjectFileStructure.ConnectionList[fileIndex], saveReport, directoryName, extension, false);
                                     });
                                     t.SetApartmentState(System.Threading.ApartmentState.STA);
-                                    listOfthreads.Add(t);
+                                    listOfThreads.Add(t);
                                 }
                             }
                         }
 
-                        foreach (Thread t in listOfthreads)
+                        foreach (Thread t in listOfThreads)
                         {
                             t.Start();
                         }
@@ -235,7 +235,7 @@ namespace Welvatro.Forms
                         // Every group is waited for, so that the CSV, and the caller's totals, come
                         // after the calculations.
                         {
-                            while (listOfthreads.Any(t => t.IsAlive))
+                            while (listOfThreads.Any(t => t.IsAlive))
                             {
                                 if (msgThread == null || msgThread.IsAlive)
                                 {
@@ -248,7 +248,7 @@ namespace Welvatro.Forms
                                     // group are let finish, since .NET cannot abort a thread. The
                                     // outer loop then skips all remaining groups.
                                     calcsCanceled = true;
-                                    foreach (Thread thread in listOfthreads)
+                                    foreach (Thread thread in listOfThreads)
                                     {
                                         thread.Join();
                                     }
@@ -256,7 +256,7 @@ namespace Welvatro.Forms
                             }
                         }
 
-                        listOfthreads.Clear();
+                        listOfThreads.Clear();
                     }
                 }
             }
